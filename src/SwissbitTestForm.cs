@@ -455,7 +455,7 @@ namespace SwissbitTest
             _AccessTse(() =>
             {
                 lstRegisteredClients.Items.Clear();
-                lstRegisteredClients.Items.AddRange(_tse.ListRegisteredClients("12345").ToArray());
+                lstRegisteredClients.Items.AddRange(_tse.ListRegisteredClients(_GetAdminPin()).ToArray());
             });
         }
 
@@ -652,7 +652,7 @@ namespace SwissbitTest
                         // form with a .tarbackup extension.
                         using (var fileStream = System.IO.File.Create(System.IO.Path.Combine(desktopDir, DateTime.Now.ToString("yyyyMMddHHmmss") + ".tarbackup")))
                         {
-                            exportId = ((TseBase)_tse).ExportFullTar(fileStream, txtAdminPin.Text);
+                            exportId = ((TseBase)_tse).ExportFullTar(fileStream, _GetAdminPin());
                             ((TseBase)_tse).CommitTarExport(exportId, false);
                         }
                     }
