@@ -43,6 +43,11 @@ namespace SwissbitTest.Tests
 
         public TseState Tse => Device.ReadState();
 
+        /// <summary>
+        /// True while nothing was sent to the first TSE: each operation stores its state.
+        /// </summary>
+        public bool Untouched => !File.Exists(Path.Combine(Dir, "tse", "tse1", "tse.xml"));
+
         public TseStatusInformation Status => (TseStatusInformation)Get<PropertyGrid>("grdStatus").SelectedObject;
 
         public T Get<T>(string name) where T : Control => (T)Form.Controls.Find(name, true).Single();
@@ -56,6 +61,7 @@ namespace SwissbitTest.Tests
         public void Click(string handler, params string[] answers)
         {
             Messages.Clear();
+            _answers.Clear();
             foreach (var answer in answers)
                 _answers.Enqueue(answer);
             using (var timer = new Timer { Interval = 20 })
