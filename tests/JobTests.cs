@@ -64,28 +64,17 @@ namespace SwissbitTest.Tests
             }
         }
 
-        [Fact]
-        public void ChangeAdminPin()
+        [Theory]
+        [InlineData("btnChangePin_Click", 1)]
+        [InlineData("btnChangeAdminPin_Click", 2)]
+        public void ChangePin(string handler, int user)
         {
             using (var form = new FormDriver())
             {
                 form.Click("btnChangePuk_Click", "654321");
-                form.Click("btnChangePin_Click", "11111");
-                Assert.Equal("11111", form.Tse.Secrets[1]);
-                Assert.True(form.Status.InitialAdminPinChanged);
-                Assert.Empty(form.Tse.LoggedIn);
-            }
-        }
-
-        [Fact]
-        public void ChangeTimeAdminPin()
-        {
-            using (var form = new FormDriver())
-            {
-                form.Click("btnChangePuk_Click", "654321");
-                form.Click("btnChangeAdminPin_Click", "22222");
-                Assert.Equal("22222", form.Tse.Secrets[2]);
-                Assert.True(form.Status.InitialTimeAdminPinChanged);
+                form.Click(handler, "11111");
+                Assert.Equal("11111", form.Tse.Secrets[user]);
+                Assert.True(form.Tse.Changed[user]);
                 Assert.Empty(form.Tse.LoggedIn);
             }
         }

@@ -39,6 +39,7 @@ namespace RetailForce.Fiscalisation.Implementation.Germany.Tse
         {
             try
             {
+                // The TSE's answers carry the names of TseCommandStatusResponse's members.
                 var answer = command.Execute(_tse);
                 _logger.LogInformation("TSE {Tse}: {Command} answered {Answer}", _tse.Name, command.GetType().Name, answer);
                 return new TseCommandResponse
