@@ -188,12 +188,12 @@ namespace SwissbitTest
                         case TseCommandStatusResponse.WrongPUK:
                         case TseCommandStatusResponse.WrongPIN:
                         case TseCommandStatusResponse.WrongTimeAdminPIN:
-                        case TseCommandStatusResponse.PukBlocked:
-                        case TseCommandStatusResponse.AdminPinBlocked:
                             MessageBox.Show($@"Authentication failed: {command.CommandResponse}.");
                             break;
-                        // UserAlreadyActive shows the caller's blocked message.
-                        case TseCommandStatusResponse.UserAlreadyActive:
+                        // A blocked PUK or pin shows the caller's blocked message.
+                        case TseCommandStatusResponse.PukBlocked:
+                        case TseCommandStatusResponse.AdminPinBlocked:
+                        case TseCommandStatusResponse.TimeAdminPinBlocked:
                             MessageBox.Show(pinBlockedMessage);
                             break;
                         default:
@@ -327,9 +327,9 @@ namespace SwissbitTest
         }
 
         /// <summary>
-        /// input is overwritten with the box text even on Cancel. Callers here ignore the result
-        /// and use the text either way. With a width of 300, OK sits at x=140 and Cancel at x=220,
-        /// each 75 wide. Cancel ends at 295, matching the 5px margin of the 290-wide text box.
+        /// input is overwritten with the box text even on Cancel. Callers here go on only on OK.
+        /// With a width of 300, OK sits at x=140 and Cancel at x=220, each 75 wide. Cancel ends at
+        /// 295, matching the 5px margin of the 290-wide text box.
         /// </summary>
         private static DialogResult ShowInputDialog(ref string input, string title = "enter value")
         {
@@ -351,6 +351,7 @@ namespace SwissbitTest
             DialogResult result = inputBox.ShowDialog();
             // Read after ShowDialog returns. The closed form still holds the typed text.
             input = textBox.Text;
+            inputBox.Dispose();
             return result;
         }
 
@@ -392,9 +393,10 @@ namespace SwissbitTest
 
         private void btnChangePuk_Click(object sender, EventArgs e)
         {
+            if (!_AccessTseFunction(() => true)) return;
             var newPuk = txtAdminPuk.Text;
 
-            ShowInputDialog(ref newPuk, "enter new admin puk");
+            if (ShowInputDialog(ref newPuk, "enter new admin puk") != DialogResult.OK) return;
 
             // The dialog's text box has no length limit, so the length is checked here. Only the
             // length is checked.
@@ -414,9 +416,10 @@ namespace SwissbitTest
 
         private void btnChangePin_Click(object sender, EventArgs e)
         {
+            if (!_AccessTseFunction(() => true)) return;
             var newPin = txtAdminPin.Text;
 
-            ShowInputDialog(ref newPin, "enter new admin pin");
+            if (ShowInputDialog(ref newPin, "enter new admin pin") != DialogResult.OK) return;
 
             if (newPin.Length != 5)
             {
@@ -434,9 +437,10 @@ namespace SwissbitTest
 
         private void btnChangeAdminPin_Click(object sender, EventArgs e)
         {
+            if (!_AccessTseFunction(() => true)) return;
             var newPin = txtTimeAdminPin.Text;
 
-            ShowInputDialog(ref newPin, "enter new time admin pin");
+            if (ShowInputDialog(ref newPin, "enter new time admin pin") != DialogResult.OK) return;
 
             if (newPin.Length != 5)
             {
@@ -506,9 +510,10 @@ namespace SwissbitTest
         /// </summary>
         private void btnUnblockUser_Click(object sender, EventArgs e)
         {
+            if (!_AccessTseFunction(() => true)) return;
             var adminPin = _GetAdminPin();
 
-            ShowInputDialog(ref adminPin, "enter new admin pin");
+            if (ShowInputDialog(ref adminPin, "enter new admin pin") != DialogResult.OK) return;
 
             if (adminPin.Length != 5)
             {
@@ -580,9 +585,10 @@ namespace SwissbitTest
         /// </summary>
         private void btnUnblockTimeAdmin_Click(object sender, EventArgs e)
         {
+            if (!_AccessTseFunction(() => true)) return;
             var timeAdminPin = _GetTimeAdminPin();
 
-            ShowInputDialog(ref timeAdminPin, "enter new time admin pin");
+            if (ShowInputDialog(ref timeAdminPin, "enter new time admin pin") != DialogResult.OK) return;
 
             if (timeAdminPin.Length != 5)
             {
@@ -638,35 +644,40 @@ namespace SwissbitTest
 
                     var newVersion = Version.Parse(version);
                     // The form stays disabled during export and update and is re-enabled at the
-                    // end.
+                    // end, also when they throw.
                     Enabled = false;
-
-                    // export to desktop
-                    var desktopDir = Environment.GetFolderPath(Environment.SpecialFolder.DesktopDirectory);
-
+                    try
                     {
-                        Guid exportId;
+                        // export to desktop
+                        var desktopDir = Environment.GetFolderPath(Environment.SpecialFolder.DesktopDirectory);
 
-                        // The full export is written and committed before the update starts. The
-                        // file goes to the desktop, named from the local time in yyyyMMddHHmmss
-                        // form with a .tarbackup extension.
-                        using (var fileStream = System.IO.File.Create(System.IO.Path.Combine(desktopDir, DateTime.Now.ToString("yyyyMMddHHmmss") + ".tarbackup")))
                         {
-                            exportId = ((TseBase)_tse).ExportFullTar(fileStream, _GetAdminPin());
-                            ((TseBase)_tse).CommitTarExport(exportId, false);
+                            Guid exportId;
+
+                            // The full export is written and committed before the update starts. The
+                            // file goes to the desktop, named from the local time in yyyyMMddHHmmss
+                            // form with a .tarbackup extension.
+                            using (var fileStream = System.IO.File.Create(System.IO.Path.Combine(desktopDir, DateTime.Now.ToString("yyyyMMddHHmmss") + ".tarbackup")))
+                            {
+                                exportId = ((TseBase)_tse).ExportFullTar(fileStream, _GetAdminPin());
+                                ((TseBase)_tse).CommitTarExport(exportId, false);
+                            }
                         }
+
+                        var task = Task.Run(() =>
+                        {
+                            _tse.FirmwareUpdate(openFileDialog1.FileName, newVersion);
+                        });
+
+                        // Wait blocks until the update finishes. An exception from the update surfaces
+                        // here wrapped in an AggregateException.
+                        task.Wait();
+                        MessageBox.Show("Firmware update completed");
                     }
-
-                    var task = Task.Run(() =>
+                    finally
                     {
-                        _tse.FirmwareUpdate(openFileDialog1.FileName, newVersion);
-                    });
-
-                    // Wait blocks until the update finishes. An exception from the update surfaces
-                    // here wrapped in an AggregateException.
-                    task.Wait();
-                    MessageBox.Show("Firmware update completed");
-                    Enabled = true;
+                        Enabled = true;
+                    }
                 });
             }
             else

@@ -23,6 +23,10 @@ namespace SwissbitTest.Tests
         public readonly string Dir = Path.Combine(Path.GetTempPath(), "swissbit-" + Guid.NewGuid().ToString("N"));
         public readonly SwissbitTestForm Form;
         public readonly List<string> Messages = new List<string>();
+        /// <summary>
+        /// The answer that presses Cancel in an input dialog, as does a dialog with no answer left.
+        /// </summary>
+        public const string Cancel = null;
         private readonly Queue<string> _answers = new Queue<string>();
 
         public FormDriver(int tses = 1)
@@ -83,7 +87,14 @@ namespace SwissbitTest.Tests
         {
             Messages.Add(dialog.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance)?.GetValue(dialog) as string ?? dialog.Text);
             if (dialog.ActiveControl is TextBox || dialog.ActiveControl is ComboBox)
-                dialog.ActiveControl.Text = _answers.Dequeue();
+            {
+                if (_answers.Count == 0 || !(_answers.Dequeue() is string answer))
+                {
+                    dialog.CancelButton.PerformClick();
+                    return;
+                }
+                dialog.ActiveControl.Text = answer;
+            }
             if (dialog.AcceptButton is IButtonControl accept)
                 accept.PerformClick();
             else

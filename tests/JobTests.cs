@@ -61,6 +61,10 @@ namespace SwissbitTest.Tests
                 Assert.Equal("654321", form.Tse.Secrets[0]);
                 Assert.True(form.Status.InitialPukChanged);
                 Assert.Equal("654321", form["txtAdminPuk"]);
+
+                var log = form.Tse.Log.Count;
+                form.Click("btnChangePuk_Click", FormDriver.Cancel);
+                Assert.Equal(log, form.Tse.Log.Count);
             }
         }
 
@@ -187,6 +191,12 @@ namespace SwissbitTest.Tests
                     Assert.Equal("log.txt", tar.GetNextEntry().Name);
                     Assert.Contains("self test for client KASSE1: Success", log.ReadToEnd());
                 }
+
+                form["txtSecuritySeed"] = "AnotherSeed";
+                form.Get<ComboBox>("cmbTse").SelectedIndex = -1;
+                form.Get<ComboBox>("cmbTse").SelectedIndex = 0;
+                Assert.Throws<System.InvalidOperationException>(() => form.Click("btnUpdateFirmware_Click", file));
+                Assert.True(form.Form.Enabled);
             }
         }
     }

@@ -23,13 +23,12 @@ namespace SwissbitTest.Tests
                 Assert.Equal(new[] { "---", "---", "---" }, new[] { form["lblAdminPuk"], form["lblAdminPin"], form["lblTimeAdminPin"] });
                 form["txtCashRegisterId"] = "KASSE1";
                 foreach (var handler in new[] { "btnRunSelfTest1_Click", "btnRegister_Click", "btnDeregisterClient_Click", "btnUpdateTime_Click",
-                    "btnEnableCtssInterface_Click", "btnDisableCtssInterface_Click", "btnInitialize_Click", "btnGetRegisterList_Click", "btnUpdateFirmware_Click" })
+                    "btnEnableCtssInterface_Click", "btnDisableCtssInterface_Click", "btnInitialize_Click", "btnGetRegisterList_Click", "btnUpdateFirmware_Click",
+                    "btnChangePuk_Click", "btnChangePin_Click", "btnChangeAdminPin_Click", "btnUnblockUser_Click", "btnUnblockTimeAdmin_Click" })
                 {
                     form.Click(handler);
                     Assert.Equal("First choose a tse from available tse's.", form.Messages.Single());
                 }
-                foreach (var handler in new[] { "btnChangePuk_Click", "btnChangePin_Click", "btnChangeAdminPin_Click", "btnUnblockUser_Click", "btnUnblockTimeAdmin_Click" })
-                    Assert.Throws<InvalidOperationException>(() => form.Click(handler, handler == "btnChangePuk_Click" ? "654321" : "11111"));
                 Assert.True(form.Untouched);
             }
         }
