@@ -651,17 +651,13 @@ namespace SwissbitTest
                         // export to desktop
                         var desktopDir = Environment.GetFolderPath(Environment.SpecialFolder.DesktopDirectory);
 
+                        // The full export is written and committed before the update starts. The
+                        // file goes to the desktop, named from the local time in yyyyMMddHHmmss
+                        // form with a .tarbackup extension.
+                        using (var fileStream = System.IO.File.Create(System.IO.Path.Combine(desktopDir, DateTime.Now.ToString("yyyyMMddHHmmss") + ".tarbackup")))
                         {
-                            Guid exportId;
-
-                            // The full export is written and committed before the update starts. The
-                            // file goes to the desktop, named from the local time in yyyyMMddHHmmss
-                            // form with a .tarbackup extension.
-                            using (var fileStream = System.IO.File.Create(System.IO.Path.Combine(desktopDir, DateTime.Now.ToString("yyyyMMddHHmmss") + ".tarbackup")))
-                            {
-                                exportId = ((TseBase)_tse).ExportFullTar(fileStream, _GetAdminPin());
-                                ((TseBase)_tse).CommitTarExport(exportId, false);
-                            }
+                            var exportId = _tse.ExportFullTar(fileStream, _GetAdminPin());
+                            _tse.CommitTarExport(exportId, false);
                         }
 
                         var task = Task.Run(() =>
