@@ -171,24 +171,24 @@ namespace SwissbitTest
                     return false;
                 }
 
-                var command = _ExecuteCommand(tseCommand, $"Changing {securableCaption} ...");
+                var result = _ExecuteCommand(tseCommand, $"Changing {securableCaption} ...");
 
-                if (command.ResultCode == TseCommandResult.Success && command.CommandResponse == TseCommandStatusResponse.Success)
+                if (result.ResultCode == TseCommandResult.Success && result.CommandResponse == TseCommandStatusResponse.Success)
                 {
                     MessageBox.Show($@"Tse {securableCaption} successfully changed to {newSecurable}. Please note this information, if lost, tse is no longer usable.");
                     return true;
                 }
 
-                if (command.ResultCode == TseCommandResult.Success)
+                if (result.ResultCode == TseCommandResult.Success)
                 {
-                    switch (command.CommandResponse)
+                    switch (result.CommandResponse)
                     {
                         case TseCommandStatusResponse.WrongAdminPuk:
                         case TseCommandStatusResponse.WrongAdminPin:
                         case TseCommandStatusResponse.WrongPUK:
                         case TseCommandStatusResponse.WrongPIN:
                         case TseCommandStatusResponse.WrongTimeAdminPIN:
-                            MessageBox.Show($@"Authentication failed: {command.CommandResponse}.");
+                            MessageBox.Show($@"Authentication failed: {result.CommandResponse}.");
                             break;
                         // A blocked PUK or pin shows the caller's blocked message.
                         case TseCommandStatusResponse.PukBlocked:
