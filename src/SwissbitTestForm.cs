@@ -32,7 +32,7 @@ namespace SwissbitTest
         private Button btnRunSelfTest1;
         private Button btnChangePuk;
         private Button btnChangePin;
-        private Button btnChangeAdminPin;
+        private Button btnChangeTimeAdminPin;
         private Label label1;
         private TextBox txtCashRegisterId;
         private Button btnRegister;
@@ -197,7 +197,7 @@ namespace SwissbitTest
                             MessageBox.Show(pinBlockedMessage);
                             break;
                         default:
-                            MessageBox.Show($@"Command Completed, but not successful, error: {command.CommandResponse}.");
+                            MessageBox.Show($@"Command Completed, but not successful, error: {result.CommandResponse}.");
                             break;
                     }
                 }
@@ -435,7 +435,7 @@ namespace SwissbitTest
             _AccessTse(() => _ExecuteCommand(new TseCmdLogout(1), "Logout user..."));
         }
 
-        private void btnChangeAdminPin_Click(object sender, EventArgs e)
+        private void btnChangeTimeAdminPin_Click(object sender, EventArgs e)
         {
             if (!_AccessTseFunction(() => true)) return;
             var newPin = txtTimeAdminPin.Text;
@@ -707,7 +707,7 @@ namespace SwissbitTest
             this.btnRunSelfTest1 = new Button();
             this.btnChangePuk = new Button();
             this.btnChangePin = new Button();
-            this.btnChangeAdminPin = new Button();
+            this.btnChangeTimeAdminPin = new Button();
             this.label1 = new Label();
             this.txtCashRegisterId = new TextBox();
             this.btnRegister = new Button();
@@ -890,16 +890,16 @@ namespace SwissbitTest
             this.btnChangePin.UseVisualStyleBackColor = true;
             this.btnChangePin.Click += new EventHandler(this.btnChangePin_Click);
             // 
-            // btnChangeAdminPin
+            // btnChangeTimeAdminPin
             // 
-            this.btnChangeAdminPin.Location = new Point(768, 412);
-            this.btnChangeAdminPin.Margin = new Padding(6, 6, 6, 6);
-            this.btnChangeAdminPin.Name = "btnChangeAdminPin";
-            this.btnChangeAdminPin.Size = new Size(264, 60);
-            this.btnChangeAdminPin.TabIndex = 15;
-            this.btnChangeAdminPin.Text = "Change Timeadmin Pin";
-            this.btnChangeAdminPin.UseVisualStyleBackColor = true;
-            this.btnChangeAdminPin.Click += new EventHandler(this.btnChangeAdminPin_Click);
+            this.btnChangeTimeAdminPin.Location = new Point(768, 412);
+            this.btnChangeTimeAdminPin.Margin = new Padding(6, 6, 6, 6);
+            this.btnChangeTimeAdminPin.Name = "btnChangeTimeAdminPin";
+            this.btnChangeTimeAdminPin.Size = new Size(264, 60);
+            this.btnChangeTimeAdminPin.TabIndex = 15;
+            this.btnChangeTimeAdminPin.Text = "Change Timeadmin Pin";
+            this.btnChangeTimeAdminPin.UseVisualStyleBackColor = true;
+            this.btnChangeTimeAdminPin.Click += new EventHandler(this.btnChangeTimeAdminPin_Click);
             // 
             // label1
             // 
@@ -1283,7 +1283,7 @@ namespace SwissbitTest
             this.Controls.Add(this.btnRegister);
             this.Controls.Add(this.txtCashRegisterId);
             this.Controls.Add(this.label1);
-            this.Controls.Add(this.btnChangeAdminPin);
+            this.Controls.Add(this.btnChangeTimeAdminPin);
             this.Controls.Add(this.btnChangePin);
             this.Controls.Add(this.btnChangePuk);
             this.Controls.Add(this.btnRunSelfTest1);

@@ -70,7 +70,7 @@ namespace SwissbitTest.Tests
 
         [Theory]
         [InlineData("btnChangePin_Click", 1)]
-        [InlineData("btnChangeAdminPin_Click", 2)]
+        [InlineData("btnChangeTimeAdminPin_Click", 2)]
         public void ChangePin(string handler, int user)
         {
             using (var form = new FormDriver())

@@ -24,7 +24,7 @@ namespace SwissbitTest.Tests
                 form["txtCashRegisterId"] = "KASSE1";
                 foreach (var handler in new[] { "btnRunSelfTest1_Click", "btnRegister_Click", "btnDeregisterClient_Click", "btnUpdateTime_Click",
                     "btnEnableCtssInterface_Click", "btnDisableCtssInterface_Click", "btnInitialize_Click", "btnGetRegisterList_Click", "btnUpdateFirmware_Click",
-                    "btnChangePuk_Click", "btnChangePin_Click", "btnChangeAdminPin_Click", "btnUnblockUser_Click", "btnUnblockTimeAdmin_Click" })
+                    "btnChangePuk_Click", "btnChangePin_Click", "btnChangeTimeAdminPin_Click", "btnUnblockUser_Click", "btnUnblockTimeAdmin_Click" })
                 {
                     form.Click(handler);
                     Assert.Equal("First choose a tse from available tse's.", form.Messages.Single());
@@ -46,7 +46,7 @@ namespace SwissbitTest.Tests
                     ("btnUpdateFirmware_Click", null, "Please select one registered client."),
                     ("btnChangePuk_Click", "12345", "Admin puk must contain 6 digits."),
                     ("btnChangePin_Click", "1234", "Admin pin must contain 5 digits."),
-                    ("btnChangeAdminPin_Click", "123456", "Time admin pin must contain 5 digits."),
+                    ("btnChangeTimeAdminPin_Click", "123456", "Time admin pin must contain 5 digits."),
                     ("btnUnblockUser_Click", "1234", "Admin pin must contain 5 digits."),
                     ("btnUnblockTimeAdmin_Click", "123456", "Time admin pin must contain 5 digits.")
                 })
